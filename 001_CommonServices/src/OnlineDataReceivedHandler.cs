@@ -1,0 +1,9 @@
+using Common.Services.OnlineData;
+
+namespace Common.Services
+{
+    /// <summary>
+    /// Handler signature for announcing data that arrives while online.
+    /// </summary>
+    public delegate void OnlineDataReceivedHandler(OnlineDataReceivedArg data);
+}
