@@ -1,5 +1,3 @@
-using Common.Services.OnlineData;
-
 namespace Common.Services
 {
     /// <summary>

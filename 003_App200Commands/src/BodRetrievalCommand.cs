@@ -21,11 +21,11 @@ namespace App200.Commands
 
         public string GetCommandString()
         {
-            if (this.mode == BodMode.BOD)
+            if (this.mode == BodMode.bod_load)
             {
                 return "GETBOD\r";
             }
-            else if (this.mode == BodMode.BODLog)
+            else if (this.mode == BodMode.bod_excel)
             {
 				// The log mode sends a different command from the plain BOD mode.
 				return "GETMEAS 1 9\r";
@@ -51,7 +51,7 @@ namespace App200.Commands
 			{
 				switch (this.mode)
 				{					
-					case BodMode.BOD:
+					case BodMode.bod_load:
 						// The BOD fields start at the date token. Each date and time is made by
 						// joining two tokens with a space.
 						index = START_BOD_DATE_INDEX;
@@ -81,7 +81,7 @@ namespace App200.Commands
 						break;
 					// The log branch returns its own record, so the BOD data object is left
 					// unused.
-					case BodMode.BODLog:
+					case BodMode.bod_excel:
 						BodExcelData excelData = new BodExcelData();
 						excelData.UnitType = Utility.GetStringValue(tokens[0]);
 						excelData.SerialNumber = Utility.GetStringValue(tokens[1]);

@@ -113,9 +113,9 @@ namespace App200.Commands
         {
             switch (mode)
             {
-				case CalibrationMode.Ph:
+				case CalibrationMode.pH:
                     return string.Format("GETCAL PH\r");
-				case CalibrationMode.MV:
+				case CalibrationMode.mV:
                     return string.Format("GETCAL MV\r");
 				case CalibrationMode.ION:
                     return string.Format("GETCAL ION\r");
@@ -123,8 +123,8 @@ namespace App200.Commands
                     return string.Format("GETCAL COND\r");
 				case CalibrationMode.Salinity:
                     return string.Format("GETCAL SAL\r");
-				case CalibrationMode.Dissolved_Oxygen:
-				case CalibrationMode.Dissolved_Oxygen_Per:
+				case CalibrationMode.DOmgl:
+				case CalibrationMode.DOPercent:
                     return string.Format("GETCAL DO\r");
                 default:
                     return string.Format("GETCAL PH\r");
@@ -144,7 +144,7 @@ namespace App200.Commands
             {
 				switch (mode)
 				{
-					case CalibrationMode.Ph:
+					case CalibrationMode.pH:
                         if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                         {
                             calData = GetPhCalibrationDataFor2000(fields);
@@ -179,8 +179,8 @@ namespace App200.Commands
 					case CalibrationMode.Salinity:
 						calData = GetSalinityCalibrationData(fields);
 						break;
-					case CalibrationMode.Dissolved_Oxygen:
-					case CalibrationMode.Dissolved_Oxygen_Per:
+					case CalibrationMode.DOmgl:
+					case CalibrationMode.DOPercent:
                         if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                         {
                             calData = GetDOPercentCalibrationDataFor2000(fields);

@@ -115,7 +115,7 @@ namespace App200.Commands
 
             switch (mode)
             {
-                case MeasurementMode.PH:
+                case MeasurementMode.pH:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetPhMeasurementDataFor2000(fields);
@@ -127,7 +127,7 @@ namespace App200.Commands
 
                     break;
                 
-                case MeasurementMode.MV:
+                case MeasurementMode.mV:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetMvMeasurementDataFor2000(fields);
@@ -158,7 +158,7 @@ namespace App200.Commands
                     data = GetIonMeasurementDataFor2000(fields);
                     break;
 
-                case MeasurementMode.COND:
+                case MeasurementMode.Conductivity:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetCondMeasurementDataFor2000(fields);
@@ -170,7 +170,7 @@ namespace App200.Commands
 
                     break;
 
-                case MeasurementMode.SALT:
+                case MeasurementMode.Salinity:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetSalinityMeasurementDataaFor2000(fields);
@@ -182,7 +182,7 @@ namespace App200.Commands
                     
                     break;
 
-                case MeasurementMode.RES:
+                case MeasurementMode.Resistivity:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetResistivityMeasurementDataFor2000(fields);
@@ -206,7 +206,7 @@ namespace App200.Commands
 
                     break;
                 
-                case MeasurementMode.DOMGL:
+                case MeasurementMode.DOmgl:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetDOMglMeasurementDataFor2000(fields);
@@ -218,7 +218,7 @@ namespace App200.Commands
 
                     break;
 
-                case MeasurementMode.DOPER:
+                case MeasurementMode.DOPercent:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
                         data = GetDOPercentMeasurementDataFor2000(fields);
@@ -908,9 +908,7 @@ namespace App200.Commands
         {
             if (fields != null && fields[MODE_INDEX] == "DO_PERC")
             {
-                // The percent reading is stored in a DOMglMeasurementData record, not a
-                // DOPercentMeasurementData one as the older parser uses.
-                DOMglMeasurementData data = new DOMglMeasurementData();
+                DOPercentMeasurementData data = new DOPercentMeasurementData();
 
                 GetMeasurementDataCommon(data, fields);
 

@@ -36,17 +36,17 @@ namespace App200.Commands
         {
             switch (this.mode)
             {
-                case CalibrationMode.PH:
+                case CalibrationMode.pH:
                     return $"SETMODE PH\r";
                 case CalibrationMode.ION:
                     return $"SETMODE ION\r";
-                case CalibrationMode.COND:
+                case CalibrationMode.Conductivity:
                     return $"SETMODE COND\r";
-                case CalibrationMode.SAL:
+                case CalibrationMode.Salinity:
                     return $"SETMODE SAL\r";
                 // DO and RDO share one instrument mode, so both send SETMODE DO.
-                case CalibrationMode.DO:
-                case CalibrationMode.RDO:
+                case CalibrationMode.DOmgl:
+                case CalibrationMode.DOPercent:
                     return $"SETMODE DO\r";
                 // Any other mode sends a bare SETMODE with no mode name.
                 default:

@@ -46,7 +46,7 @@ namespace App200.Core
 
         private DataManager()
         {
-            this.communicationChannel = ChannelFactory.GetCommunicationChannel(Protocol.Serial);
+            this.communicationChannel = ChannelFactory.GetCommunicationChannel(Protocol.RS232);
             this.communicationChannel.Prompt = ">";
             this.communicationChannel.DataReceived += this.CommunicationChannel_DataReceived;
             this.communicationChannel.ReadyForNextCommandEvent += this.CommunicationChannel_ReadyForNextCommand;
@@ -62,7 +62,7 @@ namespace App200.Core
 
         DeviceResponse isChangeMode;
 
-        private void CommunicationChannel_DataReceived(DataReceivedEventArgs e)
+        private void CommunicationChannel_DataReceived(Common.Services.DataReceivedEventArgs e)
         {
             Trace.WriteLine(e.ReceivedData);
             if (this.lastCommand != null)
@@ -166,6 +166,7 @@ namespace App200.Core
             this.calibrationData = null;
             this.bodData = null;
             this.bodDataLog = null;
+            this.isChangeMode = null;
         }
 
         private void LogOnlineData(DeviceResponse dataRecord)
@@ -199,7 +200,7 @@ namespace App200.Core
         public void RecreateCommnicationChannel()
         {
             this.communicationChannel.CloseChannel();
-            this.communicationChannel = ChannelFactory.GetCommunicationChannel(Protocol.Serial);
+            this.communicationChannel = ChannelFactory.GetCommunicationChannel(Protocol.RS232);
             this.communicationChannel.Prompt = ">";
             this.communicationChannel.DataReceived += this.CommunicationChannel_DataReceived;
             this.communicationChannel.ReadyForNextCommandEvent += this.CommunicationChannel_ReadyForNextCommand;
@@ -335,7 +336,7 @@ namespace App200.Core
                 string record = null;
                 var measurementMode = Utility.GetMeasurementMode(session.MeasurementMode);
                 ICommand command;
-                if (session.SystemMode == SystemMode.Online.ToString())
+                if (session.SystemMode == SystemMode.Live.ToString())
                 {
                     command = CommandFactory.GetOnlineDataRetrievalCommand(measurementMode);
                 }

@@ -79,7 +79,16 @@ namespace App200.Core
         public AppSession RetrieveNextSessionInfoToday()
         {
             this.LoadDataRegistry();
-            return new AppSession();
+            var session = new AppSession();
+            foreach (AppDB.DataRegistryRow row in this.dataRegistryDB.DataRegistry.Rows)
+            {
+                if (row.DateTime.Date == session.DateTime.Date && row.SessionId >= session.SessionId)
+                {
+                    session.SessionId = row.SessionId + 1;
+                }
+            }
+
+            return session;
         }
 
         public void AddSessionToDataRegistry(AppSession sessionInfo)

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using Common.Services.DataBase;
-
 namespace Common.Services.Data {
     public class CondCalibrationData : CalibrationData {
         #region Members

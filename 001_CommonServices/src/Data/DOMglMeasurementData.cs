@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using Common.Services.DataBase;
-
 namespace Common.Services.Data {
     /// <summary>
     /// Dissolved-oxygen mg/L reading, with an extra DO log table layout.

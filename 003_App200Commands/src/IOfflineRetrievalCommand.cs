@@ -1,0 +1,11 @@
+using Common.Services;
+
+namespace App200.Commands
+{
+    /// <summary>
+    /// A command that reads the meter's stored data log, one record a reply line.
+    /// </summary>
+    public interface IOfflineRetrievalCommand : ICommand
+    {
+    }
+}

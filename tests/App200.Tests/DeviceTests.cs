@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using App200.Commands;
+using App200.Core;
+using Common.Services;
+using Library.CommunicationChannels;
+using Xunit;
+
+namespace App200.Tests
+{
+    /// <summary>
+    /// Jobs 1, 2 and 13: meter detection, system information and the serial channel.
+    /// </summary>
+    [Collection("Meter")]
+    public class DeviceTests
+    {
+        private readonly MeterFixture fixture;
+
+        public DeviceTests(MeterFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        private static string DeviceLog()
+        {
+            return File.ReadAllText(Path.Combine(GlobalData.ErrorLogFolder, "DeviceLog" + DateTime.Now.ToString("dd-MM-yyyy") + ".txt"));
+        }
+
+        [Fact]
+        public void Job1_DeviceManagerDetectsAKnownMeterAndNoticesWhenItGoesAwayButNotAnUnknownModel()
+        {
+            var port = this.fixture.StartMeter("meter220.txt", out var meter);
+            var detected = new AutoResetEvent(false);
+            var disconnected = new AutoResetEvent(false);
+            EventHandler onDetected = (sender, e) => detected.Set();
+            EventHandler onDisconnected = (sender, e) => disconnected.Set();
+            var devices = DeviceManager.CurrentInstance;
+            devices.MeterDetectedEvent += onDetected;
+            devices.MeterDisconnectedEvent += onDisconnected;
+            try
+            {
+                GlobalData.CommPortToUse = port;
+                DataManager.CurrentInstance.RecreateCommnicationChannel();
+                devices.Start(true);
+                Assert.True(detected.WaitOne(10000));
+                Assert.Equal(new[] { "EC220", "B0220001", "1.05" }, new[] { GlobalData.MeterInfo.MeterModel, GlobalData.MeterInfo.SerialNo, GlobalData.MeterInfo.SoftwareRevision });
+
+                meter.Kill();
+                Assert.True(disconnected.WaitOne(10000));
+                Assert.Null(GlobalData.MeterInfo);
+
+                GlobalData.CommPortToUse = this.fixture.UnknownMeter;
+                DataManager.CurrentInstance.RecreateCommnicationChannel();
+                Assert.False(detected.WaitOne(5000));
+                Assert.Null(GlobalData.MeterInfo);
+            }
+            finally
+            {
+                devices.Stop();
+                while (devices.GetCommandInProgress())
+                {
+                    Thread.Sleep(50);
+                }
+                devices.Stop();
+                devices.MeterDetectedEvent -= onDetected;
+                devices.MeterDisconnectedEvent -= onDisconnected;
+            }
+        }
+
+        [Fact]
+        public void Job2_RetrieveSystemInformationGivesDeviceDataFromFiveFieldsAndUnknownDataOtherwise()
+        {
+            GlobalData.CommPortToUse = this.fixture.Meter2000;
+            DataManager.CurrentInstance.RecreateCommnicationChannel();
+
+            var info = Assert.IsType<DeviceData>(DataManager.CurrentInstance.RetrieveSystemInformation());
+
+            Assert.Equal(new[] { "PC2000", "A2000001", "2.10", "PC2000,A2000001,2.10,B,1" }, new[] { info.MeterModel, info.SerialNo, info.SoftwareRevision, info.ReceivedData });
+            var command = CommandFactory.GetSystemInfoRetrievalCommand();
+            Assert.IsType<UnknownData>(command.ParseResponse("PC2000,A2000001,2.10,B"));
+            Assert.IsType<UnknownData>(command.ParseResponse(""));
+        }
+
+        [Fact]
+        public void Job13_RecreatedChannelUsesThePortNowSetAndLogsWhatItSendsAndReceives()
+        {
+            GlobalData.EnableDataLogging = true;
+            try
+            {
+                Assert.Equal("EC220", this.fixture.Use(this.fixture.Meter220).MeterModel);
+            }
+            finally
+            {
+                GlobalData.EnableDataLogging = false;
+            }
+
+            var log = DeviceLog();
+            Assert.Contains(" : SYSTEM\r", log);
+            Assert.Contains(" : EC220,B0220001,1.05,H,1", log);
+        }
+
+        [Fact]
+        public void ChannelRaisesEachLineSplitOnReturnAndSignalsThePrompt()
+        {
+            GlobalData.CommPortToUse = this.fixture.StartMeter("meter2000.txt", out _);
+            var channel = ChannelFactory.GetCommunicationChannel(Protocol.RS232);
+            channel.Prompt = ">";
+            var lines = new List<string>();
+            var ready = new ManualResetEvent(false);
+            channel.DataReceived += e => lines.Add(e.ReceivedData);
+            channel.ReadyForNextCommandEvent += (sender, e) => ready.Set();
+            try
+            {
+                channel.SendMessage("GETCAL COND\r");
+                Assert.True(ready.WaitOne(5000));
+                Assert.Equal(new[] { "No Cal" }, lines);
+
+                ready.Reset();
+                lines.Clear();
+                channel.SendMessage("GETLOG\r");
+                Assert.True(ready.WaitOne(5000));
+            }
+            finally
+            {
+                channel.CloseChannel();
+            }
+
+            Assert.Equal(4, lines.Count);
+            Assert.Equal("P,Manual,S01,2026/12/12,09:00:00,PH,7.00,pH,25.0,C,ATC,1", lines[0]);
+            Assert.Equal("P,Manual,S04,2026/12/12,09:40:00,XYZ,1,x,25.0,C,ATC,4", lines[3]);
+        }
+    }
+}
