@@ -9,7 +9,7 @@ line delivers them, then the prompt ">". A command that the file does not name g
 alone. Nothing is built in: every answer comes from the file.
 
 Reply file: a line "> COMMAND" starts the replies to COMMAND; the non-empty lines after it, up to
-the next "> " line, are its reply lines.
+the next "> " line, are its reply lines; lines before the first "> " line are a comment.
 
 Usage: python3 stubs/meter.py REPLY_FILE
 """
@@ -18,7 +18,7 @@ import sys
 import time
 import tty
 
-PAUSE = 0.05
+PAUSE = 0.2
 
 
 def load_replies(path):

@@ -35,7 +35,7 @@ namespace App200.Tests
             try
             {
                 DataManager.CurrentInstance.BeginOnlineDataReading(mode);
-                Assert.True(all.Wait(5000));
+                Assert.True(all.Wait(10000));
             }
             finally
             {
