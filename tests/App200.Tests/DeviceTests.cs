@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
 using App200.Commands;
 using App200.Core;
@@ -21,11 +20,6 @@ namespace App200.Tests
         public DeviceTests(MeterFixture fixture)
         {
             this.fixture = fixture;
-        }
-
-        private static string DeviceLog()
-        {
-            return File.ReadAllText(Path.Combine(GlobalData.ErrorLogFolder, "DeviceLog" + DateTime.Now.ToString("dd-MM-yyyy") + ".txt"));
         }
 
         [Fact]
@@ -96,7 +90,7 @@ namespace App200.Tests
                 GlobalData.EnableDataLogging = false;
             }
 
-            var log = DeviceLog();
+            var log = MeterFixture.DeviceLog();
             Assert.Contains(" : SYSTEM\r", log);
             Assert.Contains(" : EC220,B0220001,1.05,H,1", log);
         }

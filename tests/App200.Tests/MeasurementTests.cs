@@ -68,7 +68,7 @@ namespace App200.Tests
             Assert.Equal(columns, string.Join("|", readings[0].GetColumns().Keys));
             Assert.Equal(firstRow, string.Join("|", readings[0].GetColumnValues()));
             Assert.Equal(lastValue, readings[count - 1].GetColumnValues()[1]);
-            var log = File.ReadAllText(Path.Combine(GlobalData.ErrorLogFolder, "DeviceLog" + DateTime.Now.ToString("dd-MM-yyyy") + ".txt"));
+            var log = MeterFixture.DeviceLog();
             Assert.EndsWith(" : RESETPRINTINT\r", log.TrimEnd('\n'));
         }
 

@@ -69,6 +69,14 @@ namespace App200.Tests
         }
 
         /// <summary>
+        /// The text of today's DeviceLog file in ErrorLogFolder.
+        /// </summary>
+        public static string DeviceLog()
+        {
+            return File.ReadAllText(Path.Combine(GlobalData.ErrorLogFolder, "DeviceLog" + DateTime.Now.ToString("dd-MM-yyyy") + ".txt"));
+        }
+
+        /// <summary>
         /// Gives each test its own user, so that its data folder and registry start empty.
         /// </summary>
         public void NewUser()
