@@ -363,6 +363,7 @@ namespace App200.Core
 
         public DeviceResponse RetrieveGetBodData(BodMode mode)
         {
+            this.ClearDataMembers();
             ICommand command = CommandFactory.GetBodRetrievalCommand(mode);
             this.lastCommand = command;
             this.communicationChannel.SendMessage(command.GetCommandString());

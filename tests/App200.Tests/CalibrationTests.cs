@@ -52,7 +52,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job10_BodResultsGiveLoadAndExcelRecordsInTheirColumnOrder()
+        public void Job10_BodResultsGiveLoadAndExcelRecordsInTheirColumnOrderAndNullWhenNotAnswered()
         {
             this.fixture.Use(this.fixture.Meter2000);
 
@@ -65,6 +65,10 @@ namespace App200.Tests
             Assert.Equal(
                 "Unit type=PC2000|Serial No=A2000001|Firmware Ver=2.10|Date and Time=2026/12/13 10:00:00|Meas mode=DO|Meas value=8.25|Meas unit=|Temperature=25.0|Temp unit=C|Temp comp=|Salinity=3.5|Sal unit=|Pressure=101.3|Press unit=|Electrode status=|Stability status=",
                 Report(excel.GetDataValues()));
+
+            this.fixture.Use(this.fixture.Meter220);
+            Assert.Equal("2.1", Assert.IsType<BodLoadData>(DataManager.CurrentInstance.RetrieveGetBodData(BodMode.bod_load)).BodValue);
+            Assert.Null(DataManager.CurrentInstance.RetrieveGetBodData(BodMode.bod_excel));
         }
 
         [Fact]
