@@ -234,9 +234,10 @@ namespace Library.CommunicationChannels
                     //Check if still have one more command
                     if(!string.IsNullOrEmpty(prompt))
                     {
-                        // Seeing the prompt discards everything after it in the chunk, including
-                        // any further complete lines, and ends the loop.
-                        if(rawData.Contains(prompt))
+                        // A prompt with no line end before it discards everything after it in
+                        // the chunk, including any further complete lines, and ends the loop;
+                        // complete lines ahead of the prompt are raised first.
+                        if(rawData.Contains(prompt) && !rawData.Substring(0, rawData.IndexOf(prompt)).Contains(newLine))
                         {
                             this.OnReadyForNextCommandEvent(sender, EventArgs.Empty);
                             rawData = string.Empty;

@@ -96,14 +96,22 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void ChannelRaisesEachLineSplitOnReturnAndSignalsThePrompt()
+        public void ChannelRaisesEachLineSplitOnReturnAndSignalsThePromptAlsoWhenLinesAndPromptArriveTogether()
         {
             GlobalData.CommPortToUse = this.fixture.StartMeter("meter2000.txt", out _);
             var channel = ChannelFactory.GetCommunicationChannel(Protocol.RS232);
             channel.Prompt = ">";
             var lines = new List<string>();
             var ready = new ManualResetEvent(false);
-            channel.DataReceived += e => lines.Add(e.ReceivedData);
+            channel.DataReceived += e =>
+            {
+                lines.Add(e.ReceivedData);
+                if (e.ReceivedData.StartsWith("P,Manual,S01"))
+                {
+                    // A slow listener: the last log lines and the prompt arrive in one read.
+                    Thread.Sleep(1000);
+                }
+            };
             channel.ReadyForNextCommandEvent += (sender, e) => ready.Set();
             try
             {
