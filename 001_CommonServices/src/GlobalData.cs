@@ -23,6 +23,7 @@ namespace Common.Services
         public static string BaudRateToUse;
         public static string SampleInterval;
         public static string SecurityKey;
+        public static string DefaultAdminPassword = "admin";
 
 
         #region XLS Output

@@ -169,9 +169,10 @@ namespace Library.CommunicationChannels
         {
             try
             {
-                StreamWriter sw = GetDeviceDataWriter();
-                sw.WriteLine(string.Format("{0} : {1}", DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss"), message));
-                sw.Close();
+                using(StreamWriter sw = GetDeviceDataWriter())
+                {
+                    sw.WriteLine(string.Format("{0} : {1}", DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss"), message));
+                }
             }
             catch(Exception)
             {}
@@ -187,10 +188,10 @@ namespace Library.CommunicationChannels
             {
                 this.WriteDeviceData(msg);
             }
-            comPort.Write(msg);
-            // Leftover partial text from the previous command is dropped so it is not prepended to
-            // the reply to this one.
+            // Leftover partial text from the previous command is dropped before the write, so it
+            // is not prepended to the reply to this one and no early reply text is lost.
             buffer = string.Empty;
+            comPort.Write(msg);
         }
 
         private void comPort_DataReceived(object sender, SerialDataReceivedEventArgs e)

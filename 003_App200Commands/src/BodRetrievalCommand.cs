@@ -44,9 +44,9 @@ namespace App200.Commands
             int index = START_INDEX;
 
             string[] tokens = Utility.ParseMessage(message);            
-			// Only the length check here guards the fixed indexes below. The BOD branch reads up
-			// to index 14 and the log branch up to 13, so a reply of six to fifteen tokens can
-			// throw an index error.
+			// Past this length check, each branch checks the length its fixed indexes need: the
+			// BOD branch reads up to index 14 before the seed, and the log branch up to 9, or 13
+			// on 2000 series.
 			if (tokens != null && tokens.Length > SYSINOF_FIELDS_COUNT)
 			{
 				switch (this.mode)
@@ -54,6 +54,10 @@ namespace App200.Commands
 					case BodMode.bod_load:
 						// The BOD fields start at the date token. Each date and time is made by
 						// joining two tokens with a space.
+						if (tokens.Length < COUNT_BOD_WITHOUT_SEED)
+						{
+							return new UnknownData(message);
+						}
 						index = START_BOD_DATE_INDEX;
 						data.BodStartDateTime = Utility.GetStringValue(tokens[index++]) + " " + Utility.GetStringValue(tokens[index++]);
 						data.BodEndDateTime = Utility.GetStringValue(tokens[index++]) + " " + Utility.GetStringValue(tokens[index++]);
@@ -82,6 +86,10 @@ namespace App200.Commands
 					// The log branch returns its own record, so the BOD data object is left
 					// unused.
 					case BodMode.bod_excel:
+						if (tokens.Length < 10 || (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel) && tokens.Length < 14))
+						{
+							return new UnknownData(message);
+						}
 						BodExcelData excelData = new BodExcelData();
 						excelData.UnitType = Utility.GetStringValue(tokens[0]);
 						excelData.SerialNumber = Utility.GetStringValue(tokens[1]);
@@ -92,11 +100,11 @@ namespace App200.Commands
 
 						excelData.TempUnit = Utility.GetStringValue(tokens[9]);
 						// A Fahrenheit reading is turned into Celsius to one decimal place, for
-						// example 68 F gives 20.0. Any other unit is kept as sent, and only the
-						// raw unit token is stored.
+						// example 68 F gives 20.0 C. Any other unit is kept as sent.
 						if (excelData.TempUnit == "F")
 						{
 							excelData.Temp = (((5d * (Utility.GetFloatValue(tokens[8]) - 32d)) / 9d).ToString("0.0"));
+							excelData.TempUnit = "C";
 						}
 						else
 						{

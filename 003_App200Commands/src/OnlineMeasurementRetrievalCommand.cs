@@ -106,9 +106,9 @@ namespace App200.Commands
 
             string[] fields = Utility.ParseMessage(message);
 
-            // Fewer than 5 fields cannot reach MODE_INDEX (5). Such a reply is returned unparsed
-            // instead of risking an index error.
-            if (fields.Length < 5)
+            // A reply of MODE_INDEX (5) fields or fewer cannot reach the mode field. Such a reply
+            // is returned unparsed instead of risking an index error.
+            if (fields.Length <= MODE_INDEX)
             {
                 return new UnknownData(message);
             }

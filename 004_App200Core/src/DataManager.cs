@@ -180,9 +180,10 @@ namespace App200.Core
                 }
             }
 
-            StreamWriter sw = new StreamWriter(File.Open(filePath, FileMode.Append));
-            sw.WriteLine(dataRecord.ReceivedData);
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(File.Open(filePath, FileMode.Append)))
+            {
+                sw.WriteLine(dataRecord.ReceivedData);
+            }
         }
 
         #endregion Constructor And Event Handlers
@@ -318,12 +319,13 @@ namespace App200.Core
                 }
             }
 
-            sw = new StreamWriter(File.Open(filePath, FileMode.Create));
-            foreach (var item in dataList)
+            using (sw = new StreamWriter(File.Open(filePath, FileMode.Create)))
             {
-                sw.WriteLine(item.ReceivedData);
+                foreach (var item in dataList)
+                {
+                    sw.WriteLine(item.ReceivedData);
+                }
             }
-            sw.Close();
         }
 
         public IList<DeviceResponse> RetrieveDataLogHistory(AppSession session)
@@ -332,7 +334,7 @@ namespace App200.Core
             var filePath = Path.Combine(GlobalData.UserDataFolder, session.DataFile);
             if (File.Exists(filePath))
             {
-                StreamReader reader = new StreamReader(File.Open(filePath, FileMode.Open));
+                using StreamReader reader = new StreamReader(File.Open(filePath, FileMode.Open));
                 string record = null;
                 var measurementMode = Utility.GetMeasurementMode(session.MeasurementMode);
                 ICommand command;
@@ -354,7 +356,6 @@ namespace App200.Core
                         retValue.Add(deviceResponse);
                     }
                 }
-                reader.Close();
             }
 
             return retValue;

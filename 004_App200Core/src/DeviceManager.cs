@@ -12,6 +12,7 @@ namespace App200.Core
         Timer deviceTimer;
         DeviceData currentlyConnectedMeter = null;
         bool commandInProgress;
+        bool stopped;
 
         public event EventHandler MeterDetectedEvent;
 
@@ -95,14 +96,18 @@ namespace App200.Core
                     GlobalData.MeterInfo = null;
                     this.OnMeterDisconnectedEvent();
                 }
+                if (!this.stopped)
+                {
+                    this.deviceTimer.Start();
+                }
+                this.commandInProgress = false;
+                Trace.WriteLine("commandInProgress = false");
             }
-            this.deviceTimer.Start();
-            this.commandInProgress = false;
-            Trace.WriteLine("commandInProgress = false");
         }
 
         public void Start(bool immediate)
         {
+            this.stopped = false;
             if (immediate)
             {
                 BackgroundWorker bw = new BackgroundWorker();
@@ -117,6 +122,7 @@ namespace App200.Core
 
         public void Stop()
         {
+            this.stopped = true;
             this.deviceTimer.Stop();
         }
 

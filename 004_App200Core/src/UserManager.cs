@@ -72,7 +72,7 @@ namespace App200.Core
             }
 
             // Add admin user details.
-            this.AddUser("Admin", Utility.Encrypt("admin", true), true);
+            this.AddUser("Admin", Utility.Encrypt(GlobalData.DefaultAdminPassword, true), true);
             this.SaveUserDB();
         }
 

@@ -72,7 +72,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void BodReadsTheSeedOnlyFromALongerReplyAndShowsFahrenheitInCelsius()
+        public void BodReadsTheSeedOnlyFromALongerReplyShowsFahrenheitInCelsiusAndGivesUnknownDataForShortReplies()
         {
             GlobalData.MeterInfo = new DeviceData { MeterModel = "DO220" };
 
@@ -80,8 +80,12 @@ namespace App200.Tests
             var excel = (BodExcelData)CommandFactory.GetBodRetrievalCommand(BodMode.bod_excel).ParseResponse("DO220,X1,1.0,2026/12/13,10:00:00,DO,8.25,mg/L,68.0,F,ATC,3.5,ppt,101.3,kPa,Good,Stable");
 
             Assert.Equal(new[] { "5", "1.8" }, new[] { load.SettingSeedVolume, load.SettingSeedBod });
-            Assert.Equal(new[] { "20.0", "F", null, null }, new[] { excel.Temp, excel.TempUnit, excel.Sal, excel.Pres });
+            Assert.Equal(new[] { "20.0", "C", null, null }, new[] { excel.Temp, excel.TempUnit, excel.Sal, excel.Pres });
             Assert.IsType<UnknownData>(CommandFactory.GetBodRetrievalCommand(BodMode.bod_load).ParseResponse("BOD,B0001,1,2026/12/01,09:00"));
+            Assert.IsType<UnknownData>(CommandFactory.GetBodRetrievalCommand(BodMode.bod_load).ParseResponse("BOD,B0001,1,2026/12/01,09:00,2026/12/06,09:00,4.2"));
+            Assert.IsType<UnknownData>(CommandFactory.GetBodRetrievalCommand(BodMode.bod_excel).ParseResponse("DO220,X1,1.0,2026/12/13,10:00:00,DO,8.25"));
+            GlobalData.MeterInfo = new DeviceData { MeterModel = "PC2000" };
+            Assert.IsType<UnknownData>(CommandFactory.GetBodRetrievalCommand(BodMode.bod_excel).ParseResponse("PC2000,X1,1.0,2026/12/13,10:00:00,DO,8.25,mg/L,25.0,C,ATC"));
         }
 
         [Theory]

@@ -23,14 +23,14 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job1_DeviceManagerDetectsAKnownMeterAndNoticesWhenItGoesAwayButNotAnUnknownModel()
+        public void Job1_DeviceManagerDetectsAKnownMeterStopsPollingWhenStoppedAndNoticesWhenItGoesAwayButNotAnUnknownModel()
         {
             var port = this.fixture.StartMeter("meter220.txt", out var meter);
             var detected = new AutoResetEvent(false);
             var disconnected = new AutoResetEvent(false);
-            EventHandler onDetected = (sender, e) => detected.Set();
-            EventHandler onDisconnected = (sender, e) => disconnected.Set();
             var devices = DeviceManager.CurrentInstance;
+            EventHandler onDetected = (sender, e) => { devices.Stop(); detected.Set(); };
+            EventHandler onDisconnected = (sender, e) => disconnected.Set();
             devices.MeterDetectedEvent += onDetected;
             devices.MeterDisconnectedEvent += onDisconnected;
             try
@@ -40,6 +40,14 @@ namespace App200.Tests
                 devices.Start(true);
                 Assert.True(detected.WaitOne(10000));
                 Assert.Equal(new[] { "EC220", "B0220001", "1.05" }, new[] { GlobalData.MeterInfo.MeterModel, GlobalData.MeterInfo.SerialNo, GlobalData.MeterInfo.SoftwareRevision });
+
+                // Stopped during the poll that detected the meter, so no later poll sees the unknown model.
+                GlobalData.CommPortToUse = this.fixture.UnknownMeter;
+                DataManager.CurrentInstance.RecreateCommnicationChannel();
+                Assert.False(disconnected.WaitOne(4500));
+                GlobalData.CommPortToUse = port;
+                DataManager.CurrentInstance.RecreateCommnicationChannel();
+                devices.Start(false);
 
                 meter.Kill();
                 Assert.True(disconnected.WaitOne(10000));
@@ -57,7 +65,6 @@ namespace App200.Tests
                 {
                     Thread.Sleep(50);
                 }
-                devices.Stop();
                 devices.MeterDetectedEvent -= onDetected;
                 devices.MeterDisconnectedEvent -= onDisconnected;
             }
