@@ -52,12 +52,12 @@ namespace App200.Commands
 				switch (this.mode)
 				{					
 					case BodMode.bod_load:
-						// The BOD fields start at the date token. Each date and time is made by
-						// joining two tokens with a space.
 						if (tokens.Length < COUNT_BOD_WITHOUT_SEED)
 						{
 							return new UnknownData(message);
 						}
+						// The BOD fields start at the date token. Each date and time is made by
+						// joining two tokens with a space.
 						index = START_BOD_DATE_INDEX;
 						data.BodStartDateTime = Utility.GetStringValue(tokens[index++]) + " " + Utility.GetStringValue(tokens[index++]);
 						data.BodEndDateTime = Utility.GetStringValue(tokens[index++]) + " " + Utility.GetStringValue(tokens[index++]);
