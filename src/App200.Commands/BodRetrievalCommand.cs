@@ -8,7 +8,7 @@ namespace App200.Commands
     public class BodRetrievalCommand : IGetBodRetrievalCommand
     {
         private const int START_INDEX = 0;
-        private const int SYSINOF_FIELDS_COUNT = 5;
+        private const int SYSINFO_FIELDS_COUNT = 5;
         private const int START_BOD_DATE_INDEX = 3;
         private const int COUNT_BOD_WITHOUT_SEED = 15;
 
@@ -47,7 +47,7 @@ namespace App200.Commands
 			// Past this length check, each branch checks the length its fixed indexes need: the
 			// BOD branch reads up to index 14 before the seed, and the log branch up to 9, or 13
 			// on 2000 series.
-			if (tokens != null && tokens.Length > SYSINOF_FIELDS_COUNT)
+			if (tokens != null && tokens.Length > SYSINFO_FIELDS_COUNT)
 			{
 				switch (this.mode)
 				{					

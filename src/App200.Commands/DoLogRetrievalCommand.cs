@@ -68,7 +68,7 @@ namespace App200.Commands
                         returnResponse = Getlog.GetSalinityMeasurementDataFor2000(tokens);
                         break;
                     case "RES":
-                        returnResponse = Getlog.GetResistivityMeasurementDataFor200(tokens);
+                        returnResponse = Getlog.GetResistivityMeasurementDataFor2000(tokens);
                         break;
                     case "DO_MGL":
                         returnResponse = Getlog.GetDOMglMeasurementDataFor2000(tokens);

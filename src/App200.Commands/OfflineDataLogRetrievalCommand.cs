@@ -109,7 +109,7 @@ namespace App200.Commands
                         }
                         case "RES":
                         {
-                            response = Getlog.GetResistivityMeasurementDataFor200(tokens);
+                            response = Getlog.GetResistivityMeasurementDataFor2000(tokens);
                             break;
                         }
                         case "DO_MGL":

@@ -173,7 +173,7 @@ namespace App200.Commands
                 case MeasurementMode.Salinity:
                     if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                     {
-                        data = GetSalinityMeasurementDataaFor2000(fields);
+                        data = GetSalinityMeasurementDataFor2000(fields);
                     }
                     else
                     {
@@ -801,7 +801,7 @@ namespace App200.Commands
             return null;
         }
 
-        private DeviceResponse GetSalinityMeasurementDataaFor2000(string[] fields)
+        private DeviceResponse GetSalinityMeasurementDataFor2000(string[] fields)
         {
             if (fields != null && fields[MODE_INDEX] == "SALT")
             {

@@ -12,7 +12,7 @@ namespace App200.Commands
         /// <summary>
         /// System info fields count
         /// </summary>
-        private const int SYSINOF_FIELDS_COUNT = 5;
+        private const int SYSINFO_FIELDS_COUNT = 5;
 
         /// <summary>
         /// Index of Meter Model field
@@ -59,7 +59,7 @@ namespace App200.Commands
             string[] resultParts = Utility.ParseMessage(message);
             // Only a reply of exactly five fields is accepted; fields after the software version
             // are read for the count but never stored.
-            if((resultParts != null) && resultParts.Length == SYSINOF_FIELDS_COUNT)
+            if((resultParts != null) && resultParts.Length == SYSINFO_FIELDS_COUNT)
             {
                 // The raw message is kept alongside the parsed fields so callers can still inspect
                 // the original reply.

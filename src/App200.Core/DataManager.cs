@@ -60,7 +60,7 @@ namespace App200.Core
             this.dologReceivedEvent = new AutoResetEvent(false);
         }
 
-        DeviceResponse isChangeMode;
+        DeviceResponse setModeResult;
 
         private void CommunicationChannel_DataReceived(Common.Services.DataReceivedEventArgs e)
         {
@@ -102,7 +102,7 @@ namespace App200.Core
                     }
                     else if (this.lastCommand is ISetModeResultRetrieveCommand)
                     {
-                        this.isChangeMode = this.lastCommand.ParseResponse(e.ReceivedData);
+                        this.setModeResult = this.lastCommand.ParseResponse(e.ReceivedData);
                     }
                      else if (this.lastCommand is IGetBodRetrievalCommand)
                     {
@@ -166,7 +166,7 @@ namespace App200.Core
             this.calibrationData = null;
             this.bodData = null;
             this.bodDataLog = null;
-            this.isChangeMode = null;
+            this.setModeResult = null;
         }
 
         private void LogOnlineData(DeviceResponse dataRecord)
@@ -279,7 +279,7 @@ namespace App200.Core
                 WaitHandle.WaitAny(waitHandles, 5000, true);
                 this.lastCommand = null;
             }
-            return this.isChangeMode;
+            return this.setModeResult;
         }
 
         public DeviceResponse RetrieveCalibrationData(CalibrationMode mode)

@@ -748,7 +748,7 @@ namespace Common.Services
         /// </summary>
         /// <param name="fields"></param>
         /// <returns></returns>
-        public static DeviceResponse GetResistivityMeasurementDataFor200(string[] fields)
+        public static DeviceResponse GetResistivityMeasurementDataFor2000(string[] fields)
         {
             ResistivityMeasurementData data = new ResistivityMeasurementData();
             GetMeasurementDataCommon_RES_2000(data, fields);

@@ -40,8 +40,8 @@ namespace Common.Services.Data {
             list.Add("Cal Values", cond.TrimEnd(new char[] { ',', ' ' }));
 
             cond = string.Empty;
-            foreach (string reds in CalSlopeValues) {
-                cond += reds + ", ";
+            foreach (string slopeValue in CalSlopeValues) {
+                cond += slopeValue + ", ";
             }
             list.Add("Segment Slope", cond.TrimEnd(new char[] { ',', ' ' }));
             list.Add("Average Slope", AverageSlope);

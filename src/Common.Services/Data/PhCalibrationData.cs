@@ -27,8 +27,8 @@ namespace Common.Services.Data {
             list.Add("Cal Values", cond.TrimEnd(new char[] { ',', ' ' }));
 
             cond = string.Empty;
-            foreach (string reds in CalSlopeValues) {
-                cond += reds + ", ";
+            foreach (string slopeValue in CalSlopeValues) {
+                cond += slopeValue + ", ";
             }
             // All slope values are joined under the "Average Slope" label.
             list.Add("Average Slope", cond.TrimEnd(new char[] { ',', ' ' }));
