@@ -37,20 +37,20 @@ namespace App200.Commands
             switch (this.mode)
             {
                 case CalibrationMode.pH:
-                    return $"SETMODE PH\r";
+                    return "SETMODE PH\r";
                 case CalibrationMode.ION:
-                    return $"SETMODE ION\r";
+                    return "SETMODE ION\r";
                 case CalibrationMode.Conductivity:
-                    return $"SETMODE COND\r";
+                    return "SETMODE COND\r";
                 case CalibrationMode.Salinity:
-                    return $"SETMODE SAL\r";
+                    return "SETMODE SAL\r";
                 // DO and RDO share one instrument mode, so both send SETMODE DO.
                 case CalibrationMode.DOmgl:
                 case CalibrationMode.DOPercent:
-                    return $"SETMODE DO\r";
+                    return "SETMODE DO\r";
                 // Any other mode sends a bare SETMODE with no mode name.
                 default:
-                    return $"SETMODE\r";
+                    return "SETMODE\r";
             }
 
         }

@@ -310,7 +310,6 @@ namespace App200.Core
         {
             var filePath = Path.Combine(GlobalData.UserDataFolder, GlobalData.SessionData.DataFile);
 
-            StreamWriter sw;
             if (!File.Exists(filePath))
             {
                 using (UserManager manager = new UserManager())
@@ -319,7 +318,7 @@ namespace App200.Core
                 }
             }
 
-            using (sw = new StreamWriter(File.Open(filePath, FileMode.Create)))
+            using (StreamWriter sw = new StreamWriter(File.Open(filePath, FileMode.Create)))
             {
                 foreach (var item in dataList)
                 {

@@ -25,8 +25,6 @@ namespace Common.Services.Data {
 
             string cond = string.Empty;
 
-            cond = string.Empty;
-
             foreach (string calValue in CalValues) {
                 cond += calValue + ", ";
             }

@@ -29,7 +29,6 @@ namespace Common.Services.Data {
             list.Add("No.Of Cal Points", NoOfCalDonePoints.ToString());
             
             string cond = string.Empty;
-            cond = string.Empty;
 
             // "Cal Values" is taken from CalPh_mVValues; CalPhValues and CalmVValues are not read
             // here.
