@@ -86,36 +86,36 @@ namespace App200.Commands
 					// The log branch returns its own record, so the BOD data object is left
 					// unused.
 					case BodMode.bod_excel:
-						if (tokens.Length < 10 || (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel) && tokens.Length < 14))
+						if (tokens.Length <= (int)ReadDOIndex.TEMP_UNIT || (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel) && tokens.Length <= (int)ReadDOIndex.PRES_VALUE))
 						{
 							return new UnknownData(message);
 						}
 						BodExcelData excelData = new BodExcelData();
-						excelData.UnitType = Utility.GetStringValue(tokens[0]);
-						excelData.SerialNumber = Utility.GetStringValue(tokens[1]);
-						excelData.FirmwareVersion = Utility.GetStringValue(tokens[2]);
-						excelData.MeasMode = Utility.GetStringValue(tokens[5]);
-						excelData.Meas = Utility.GetStringValue(tokens[6]);
-						excelData.Time = Utility.GetStringValue(tokens[3]) + " " + Utility.GetStringValue(tokens[4]);
+						excelData.UnitType = Utility.GetStringValue(tokens[(int)ReadDOIndex.UNIT_TYPE]);
+						excelData.SerialNumber = Utility.GetStringValue(tokens[(int)ReadDOIndex.SERIAL_NUMBER]);
+						excelData.FirmwareVersion = Utility.GetStringValue(tokens[(int)ReadDOIndex.FIRMWARE_VER]);
+						excelData.MeasMode = Utility.GetStringValue(tokens[(int)ReadDOIndex.MEAS_MODE]);
+						excelData.Meas = Utility.GetStringValue(tokens[(int)ReadDOIndex.MEAS_VALUE]);
+						excelData.Time = Utility.GetStringValue(tokens[(int)ReadDOIndex.TIME_YMD]) + " " + Utility.GetStringValue(tokens[(int)ReadDOIndex.TIME_HMS]);
 
-						excelData.TempUnit = Utility.GetStringValue(tokens[9]);
+						excelData.TempUnit = Utility.GetStringValue(tokens[(int)ReadDOIndex.TEMP_UNIT]);
 						// A Fahrenheit reading is turned into Celsius to one decimal place, for
 						// example 68 F gives 20.0 C. Any other unit is kept as sent.
 						if (excelData.TempUnit == "F")
 						{
-							excelData.Temp = (((5d * (Utility.GetFloatValue(tokens[8]) - 32d)) / 9d).ToString("0.0"));
+							excelData.Temp = (((5d * (Utility.GetFloatValue(tokens[(int)ReadDOIndex.TEMP_VALUE]) - 32d)) / 9d).ToString("0.0"));
 							excelData.TempUnit = "C";
 						}
 						else
 						{
-							excelData.Temp = Utility.GetStringValue(tokens[8]);
+							excelData.Temp = Utility.GetStringValue(tokens[(int)ReadDOIndex.TEMP_VALUE]);
 						}
 
                         // Only 2000 series replies carry salinity and pressure, at these indexes.
                         if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                         {
-                            excelData.Sal = Utility.GetStringValue(tokens[11]);
-                            excelData.Pres = Utility.GetStringValue(tokens[13]);
+                            excelData.Sal = Utility.GetStringValue(tokens[(int)ReadDOIndex.SAL_VALUE]);
+                            excelData.Pres = Utility.GetStringValue(tokens[(int)ReadDOIndex.PRES_VALUE]);
                         }
 						return excelData;					
 					default:

@@ -114,20 +114,20 @@ namespace App200.Commands
             switch (mode)
             {
 				case CalibrationMode.pH:
-                    return string.Format("GETCAL PH\r");
+                    return "GETCAL PH\r";
 				case CalibrationMode.mV:
-                    return string.Format("GETCAL MV\r");
+                    return "GETCAL MV\r";
 				case CalibrationMode.ION:
-                    return string.Format("GETCAL ION\r");
+                    return "GETCAL ION\r";
 				case CalibrationMode.Conductivity:
-                    return string.Format("GETCAL COND\r");
+                    return "GETCAL COND\r";
 				case CalibrationMode.Salinity:
-                    return string.Format("GETCAL SAL\r");
+                    return "GETCAL SAL\r";
 				case CalibrationMode.DOmgl:
 				case CalibrationMode.DOPercent:
-                    return string.Format("GETCAL DO\r");
+                    return "GETCAL DO\r";
                 default:
-                    return string.Format("GETCAL PH\r");
+                    return "GETCAL PH\r";
             }
         }
 
@@ -140,7 +140,7 @@ namespace App200.Commands
             string[] fields = Utility.ParseMessage(message);
             // Six fields is the floor for any parser below because each reads the time at index 5;
             // a shorter reply falls through to the "No Cal" check.
-            if (fields != null && fields.Length > 5)
+            if (fields != null && fields.Length > TIME_INDEX)
             {
 				switch (mode)
 				{
@@ -534,7 +534,7 @@ namespace App200.Commands
                     salValues.Add(Utility.GetStringValue(fields[CAL_POINTS_INDEX + i]) + Utility.GetStringValue(fields[CAL_POINTS_INDEX + i + 1]));
                 }
                 List<string> cfValues = new List<string>();
-                cfValues.Add(Utility.GetStringValue(fields[PH_CAL_TEMP_INDEX]));
+                cfValues.Add(Utility.GetStringValue(fields[12]));
                 data.CalSalinityValues = salValues;
                 data.CalFactorValues = cfValues;
                 int constant = Utility.GetIntValue(fields[13]);
@@ -583,8 +583,8 @@ namespace App200.Commands
                 {
                     data.CalTemperature = Utility.GetStringValue(fields[10]) + " " +
                                                 Utility.GetStringValue(fields[11]) +
-                                                " (" + Utility.GetStringValue(fields[PH_CAL_TEMP_INDEX]) + ")";
-                    constant = Utility.GetIntValue(fields[PH_CAL_TEMP_UNIT_INDEX]);
+                                                " (" + Utility.GetStringValue(fields[12]) + ")";
+                    constant = Utility.GetIntValue(fields[13]);
                     data.SpanCoefficient = Utility.GetStringValue(fields[9]);
                     data.ZeroCoefficient = "----";
                 }
@@ -595,7 +595,7 @@ namespace App200.Commands
                                                 Utility.GetStringValue(fields[15]) + ")";
                     constant = Utility.GetIntValue(fields[16]);
                     data.SpanCoefficient = Utility.GetStringValue(fields[11]);
-                    data.ZeroCoefficient = Utility.GetStringValue(fields[PH_CAL_TEMP_INDEX]);
+                    data.ZeroCoefficient = Utility.GetStringValue(fields[12]);
                 }
 
                 if (constant == 0)
@@ -637,21 +637,21 @@ namespace App200.Commands
                 {
                     data.CalTemperature = Utility.GetStringValue(fields[10]) + " " +
                                                 Utility.GetStringValue(fields[11]) +
-                                                " (" + Utility.GetStringValue(fields[PH_CAL_TEMP_INDEX]) + ")";
+                                                " (" + Utility.GetStringValue(fields[12]) + ")";
                     data.SpanCoefficient = Utility.GetStringValue(fields[9]);
                     data.ZeroCoefficient = "----";
                     // index is reused to hold the electrode status code read from the reply; a
                     // value outside 0 to 2 throws below.
-                    index = Utility.GetIntValue(fields[PH_CAL_TEMP_UNIT_INDEX]);
+                    index = Utility.GetIntValue(fields[13]);
                 }
                 else
                 {
                     data.CalTemperature = Utility.GetStringValue(fields[13]) + " " +
-                                                Utility.GetStringValue(fields[ION_ELECTRODE_INDEX_2000]) + " (" +
+                                                Utility.GetStringValue(fields[14]) + " (" +
                                                 Utility.GetStringValue(fields[15]) + ")";
                     data.SpanCoefficient = Utility.GetStringValue(fields[11]);
-                    data.ZeroCoefficient = Utility.GetStringValue(fields[PH_CAL_TEMP_INDEX]);
-                    index = Utility.GetIntValue(fields[PH_ELECTRODE_INDEX_BENCH]);
+                    data.ZeroCoefficient = Utility.GetStringValue(fields[12]);
+                    index = Utility.GetIntValue(fields[16]);
                 }
                 data.ElectrodeStatus = electrodeEnString[index];
                 return data;

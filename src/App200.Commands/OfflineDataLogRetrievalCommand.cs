@@ -10,9 +10,9 @@ namespace App200.Commands
     public class OfflineDataLogRetrievalCommand : IOfflineRetrievalCommand, ICommand
     {
         /// <summary>
-        /// Expected token counts per mode; pH uses 15 (0xf).
+        /// Expected token counts per mode.
         /// </summary>
-        private const int PH_FIELDS_COUNT = 0xf;
+        private const int PH_FIELDS_COUNT = 15;
         private const int MV_FIELDS_COUNT = 12;
         private const int RMV_FIELDS_COUNT = 14;
         private const int ION_FIELDS_COUNT = 7;
@@ -54,7 +54,7 @@ namespace App200.Commands
         {
             // The command ends in a carriage return, which marks the end of the request to the
             // meter.
-            return string.Format("GETLOG\r");
+            return "GETLOG\r";
         }
 
         public DeviceResponse ParseResponse(string message)
@@ -63,14 +63,14 @@ namespace App200.Commands
             string[] tokens = Utility.ParseMessage(message);
             // Fewer than six tokens means the mode field at index 5 is absent, so the reply falls
             // through to UnknownData; a null token array ends the same way.
-            if ((tokens != null) && (tokens.Length > 5))
+            if ((tokens != null) && (tokens.Length > MODE_INDEX))
             {
                 // 2000-series meters use their own parsers, matched case-sensitively on the mode
                 // token; other meters are matched ignoring case, so a lowercase "ph" only reaches
                 // a parser on non-2000 meters.
                 if (MeterModels.Is2000Series(GlobalData.MeterInfo.MeterModel))
                 {
-                    switch (tokens[5])
+                    switch (tokens[MODE_INDEX])
                     {
                         case "PH":
                         {
@@ -133,37 +133,37 @@ namespace App200.Commands
                 {
                     // Both "PH" and "PHOR" replies go to the same pH parser on non-2000 meters;
                     // the 2000-series branch has no "PHOR" case.
-                    if (!tokens[5].Equals("PH", StringComparison.InvariantCultureIgnoreCase) && !tokens[5].Equals("PHOR", StringComparison.InvariantCultureIgnoreCase))
+                    if (!tokens[MODE_INDEX].Equals("PH", StringComparison.InvariantCultureIgnoreCase) && !tokens[MODE_INDEX].Equals("PHOR", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        if (tokens[5].Equals("MV", StringComparison.InvariantCultureIgnoreCase))
+                        if (tokens[MODE_INDEX].Equals("MV", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetMvMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("RMV", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("RMV", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetRMvMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("RES", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("RES", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetResistivityMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("COND", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("COND", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetCondMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("TDS", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("TDS", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetTDSMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("SALT", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("SALT", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetSalinityMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("DO_MGL", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("DO_MGL", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetDOMglMeasurementData(tokens);
                         }
-                        else if (tokens[5].Equals("DO_PERC", StringComparison.InvariantCultureIgnoreCase))
+                        else if (tokens[MODE_INDEX].Equals("DO_PERC", StringComparison.InvariantCultureIgnoreCase))
                         {
                             response = Getlog.GetDOPercentMeasurementData(tokens);
                         }

@@ -281,7 +281,7 @@ namespace App200.Commands
                         // "UR" sits in the value field and marks under-range. It maps to -99999,
                         // the opposite of the +99999 used for over-range. ValueString still keeps
                         // the raw "UR" text for display.
-                        if (fields[6] == "UR")
+                        if (fields[VALUE_INDEX] == "UR")
                         {
                             data.Value = -99999;
                         }
@@ -679,7 +679,7 @@ namespace App200.Commands
         private void GetMeasurementDataCommon_RES_2000(MeasurementData data, string[] fields)
         {
             data.SampleId = fields[SAMPLE_ID_INDEX];
-            data.DateTime = Utility.GetStringValue(fields[DATE_INDEX]) + " " + Utility.GetStringValue(fields[TIME_INDEX]); ;
+            data.DateTime = Utility.GetStringValue(fields[DATE_INDEX]) + " " + Utility.GetStringValue(fields[TIME_INDEX]);
             data.ValueString = fields[VALUE_INDEX];
 
             if (data.ValueString == "----")

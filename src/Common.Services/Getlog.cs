@@ -199,7 +199,7 @@ namespace Common.Services
                             data.Value = Utility.GetFloatValue(fields[VALUE_INDEX]);
                         }
 
-                        data.DataPosition = Utility.GetIntValue(fields[15 - 1]);
+                        data.DataPosition = Utility.GetIntValue(fields[PH_FIELDS_COUNT - 1]);
                         data.ValueString = Utility.GetStringValue(fields[VALUE_INDEX]);
                         data.ValueUnit = Utility.GetStringValue(fields[VALUE_UNIT_INDEX]);
 
@@ -223,7 +223,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetMvMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 12 && fields[MODE_INDEX].Equals("MV", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == MV_FIELDS_COUNT && fields[MODE_INDEX].Equals("MV", StringComparison.InvariantCultureIgnoreCase))
             {
                 MvMeasurementData data = new MvMeasurementData();
 
@@ -264,7 +264,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetRMvMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 14 && fields[MODE_INDEX].Equals("RMV", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == RMV_FIELDS_COUNT && fields[MODE_INDEX].Equals("RMV", StringComparison.InvariantCultureIgnoreCase))
             {
                 MvMeasurementData data = new MvMeasurementData();
 
@@ -304,7 +304,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetIonMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 7)
+            if (fields != null && fields.Length == ION_FIELDS_COUNT)
             {
                 IonMeasurementData data = new IonMeasurementData();
 
@@ -312,7 +312,7 @@ namespace Common.Services
                 data.SampleId = Utility.GetStringValue(fields[SAMPLE_ID_INDEX]);
                 data.DateTime = Utility.GetStringValue(fields[DATE_TIME_INDEX]);
                 data.Value = Utility.GetFloatValue(fields[ION_VALUE_INDEX]);
-                data.ValueUnit = Utility.GetStringValue(fields[ION_VALUE_UNIT_INDEX]); ;
+                data.ValueUnit = Utility.GetStringValue(fields[ION_VALUE_UNIT_INDEX]);
                 data.MvValue = Utility.GetStringValue(fields[ION_MV_INDEX]);
                 ParseTemperature(fields[ION_TEMP_INDEX], data);
 
@@ -328,7 +328,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetCondMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 13 && fields[MODE_INDEX].Equals("COND", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == CON_FIELDS_COUNT && fields[MODE_INDEX].Equals("COND", StringComparison.InvariantCultureIgnoreCase))
             {
                 CondMeasurementData data = new CondMeasurementData();
 
@@ -368,7 +368,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetTDSMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 12 && fields[MODE_INDEX].Equals("TDS", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == TDS_FIELDS_COUNT && fields[MODE_INDEX].Equals("TDS", StringComparison.InvariantCultureIgnoreCase))
             {
                 TDSMeasurementData data = new TDSMeasurementData();
 
@@ -407,7 +407,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetSalinityMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length >= 13 && fields[MODE_INDEX].Equals("SALT", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length >= SAL_FIELDS_COUNT && fields[MODE_INDEX].Equals("SALT", StringComparison.InvariantCultureIgnoreCase))
             {
                 SalinityMeasurementData data = new SalinityMeasurementData();
 
@@ -415,10 +415,10 @@ namespace Common.Services
                 data.SampleId = Utility.GetStringValue(fields[SAMPLE_ID_INDEX]);
                 data.ValueString = Utility.GetStringValue(fields[VALUE_INDEX]);
 
-                if (fields[VALUE_INDEX] == "OR" && fields.Length >= 13)
+                if (fields[VALUE_INDEX] == "OR" && fields.Length >= SAL_FIELDS_COUNT)
                 {
-                    int adjustIndex = fields.Length == 13 ? 0 : 1;
-                    data.DataPosition = Utility.GetIntValue(fields[13 - 1 + adjustIndex]);
+                    int adjustIndex = fields.Length == SAL_FIELDS_COUNT ? 0 : 1;
+                    data.DataPosition = Utility.GetIntValue(fields[SAL_FIELDS_COUNT - 1 + adjustIndex]);
                     data.Value = 99999f;
                     data.ValueUnit = Utility.GetStringValue(fields[VALUE_UNIT_INDEX + adjustIndex]);
                     data.Temperature = Utility.GetFloatValue(fields[TEMP_INDEX + adjustIndex]);
@@ -426,10 +426,10 @@ namespace Common.Services
                     data.TemperatureString = Utility.GetStringValue(fields[TEMP_INDEX + adjustIndex]);
                     data.Status = Utility.GetStringValue(fields[SAL_STATUS_INDEX + adjustIndex]);
                 }
-                else if (fields[VALUE_INDEX] == "----" && fields.Length >= 13)
+                else if (fields[VALUE_INDEX] == "----" && fields.Length >= SAL_FIELDS_COUNT)
                 {
-                    int adjustIndex = fields.Length == 13 ? 0 : 1;
-                    data.DataPosition = Utility.GetIntValue(fields[13 - 1 + adjustIndex]);
+                    int adjustIndex = fields.Length == SAL_FIELDS_COUNT ? 0 : 1;
+                    data.DataPosition = Utility.GetIntValue(fields[SAL_FIELDS_COUNT - 1 + adjustIndex]);
                     data.Value = 99999f;
                     data.ValueUnit = Utility.GetStringValue(fields[VALUE_UNIT_INDEX + adjustIndex]);
                     data.Temperature = Utility.GetFloatValue(fields[TEMP_INDEX + adjustIndex]);
@@ -450,7 +450,7 @@ namespace Common.Services
                 }
                 else
                 {
-                    data.DataPosition = Utility.GetIntValue(fields[13 - 1]);
+                    data.DataPosition = Utility.GetIntValue(fields[SAL_FIELDS_COUNT - 1]);
 
                     data.Value = Utility.GetFloatValue(fields[VALUE_INDEX]);
                     data.ValueUnit = Utility.GetStringValue(fields[VALUE_UNIT_INDEX]);
@@ -472,7 +472,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetResistivityMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 12 && fields[MODE_INDEX].Equals("RES", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == RES_FIELDS_COUNT && fields[MODE_INDEX].Equals("RES", StringComparison.InvariantCultureIgnoreCase))
             {
                 ResistivityMeasurementData data = new ResistivityMeasurementData();
 
@@ -513,7 +513,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetDOMglMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 13 && fields[MODE_INDEX].Equals("DO_MGL", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == DOMGL_FIELDS_COUNT && fields[MODE_INDEX].Equals("DO_MGL", StringComparison.InvariantCultureIgnoreCase))
             {
                 DOMglMeasurementData data = new DOMglMeasurementData();
 
@@ -550,7 +550,7 @@ namespace Common.Services
         /// <returns></returns>
         public static DeviceResponse GetDOPercentMeasurementData(string[] fields)
         {
-            if (fields != null && fields.Length == 13 && fields[MODE_INDEX].Equals("DO_PERC", StringComparison.InvariantCultureIgnoreCase))
+            if (fields != null && fields.Length == DOPER_FIELDS_COUNT && fields[MODE_INDEX].Equals("DO_PERC", StringComparison.InvariantCultureIgnoreCase))
             {
                 DOPercentMeasurementData data = new DOPercentMeasurementData();
 
