@@ -9,7 +9,7 @@ using Xunit;
 namespace App200.Tests
 {
     /// <summary>
-    /// Jobs 8, 9 and 10: calibration report, setting the mode and BOD results, then the report
+    /// Calibration report, setting the mode and BOD results, then the report
     /// layouts per mode and point count.
     /// </summary>
     [Collection("Meter")]
@@ -28,7 +28,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job8_CalibrationReportIsTypedByModeAndNoCalGivesUnknownData()
+        public void CalibrationReportIsTypedByModeAndNoCalGivesUnknownData()
         {
             this.fixture.Use(this.fixture.Meter2000);
 
@@ -41,7 +41,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job9_SetModeGivesDeviceDataOnlyWhenTheMeterConfirms()
+        public void SetModeGivesDeviceDataOnlyWhenTheMeterConfirms()
         {
             this.fixture.Use(this.fixture.Meter2000);
 
@@ -52,7 +52,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job10_BodResultsGiveLoadAndExcelRecordsInTheirColumnOrderAndNullWhenNotAnswered()
+        public void BodResultsGiveLoadAndExcelRecordsInTheirColumnOrderAndNullWhenNotAnswered()
         {
             this.fixture.Use(this.fixture.Meter2000);
 

@@ -10,7 +10,7 @@ using Xunit;
 namespace App200.Tests
 {
     /// <summary>
-    /// Jobs 1, 2 and 13: meter detection, system information and the serial channel.
+    /// Meter detection, system information and the serial channel.
     /// </summary>
     [Collection("Meter")]
     public class DeviceTests
@@ -23,7 +23,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job1_DeviceManagerDetectsAKnownMeterStopsPollingWhenStoppedAndNoticesWhenItGoesAwayButNotAnUnknownModel()
+        public void DeviceManagerDetectsAKnownMeterStopsPollingWhenStoppedAndNoticesWhenItGoesAwayButNotAnUnknownModel()
         {
             var port = this.fixture.StartMeter("meter220.txt", out var meter);
             var detected = new AutoResetEvent(false);
@@ -71,7 +71,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job2_RetrieveSystemInformationGivesDeviceDataFromFiveFieldsAndUnknownDataOtherwise()
+        public void RetrieveSystemInformationGivesDeviceDataFromFiveFieldsAndUnknownDataOtherwise()
         {
             GlobalData.CommPortToUse = this.fixture.Meter2000;
             DataManager.CurrentInstance.RecreateCommnicationChannel();
@@ -85,7 +85,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job13_RecreatedChannelUsesThePortNowSetAndLogsWhatItSendsAndReceives()
+        public void RecreatedChannelUsesThePortNowSetAndLogsWhatItSendsAndReceives()
         {
             GlobalData.EnableDataLogging = true;
             try

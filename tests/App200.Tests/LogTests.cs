@@ -10,7 +10,7 @@ using Xunit;
 namespace App200.Tests
 {
     /// <summary>
-    /// Jobs 5, 6 and 11: the stored data log, the data log history and the DO log, then the log
+    /// The stored data log, the data log history and the DO log, then the log
     /// parsers of each family.
     /// </summary>
     [Collection("Meter")]
@@ -24,7 +24,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job5_OfflineDataLogGivesTypedRecordsWithoutUnknownLinesAndIsSaved()
+        public void OfflineDataLogGivesTypedRecordsWithoutUnknownLinesAndIsSaved()
         {
             this.fixture.NewUser();
             this.fixture.Use(this.fixture.Meter2000);
@@ -50,7 +50,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job6_DataLogHistoryListsSessionsParsesTheirFilesAndRemovesOne()
+        public void DataLogHistoryListsSessionsParsesTheirFilesAndRemovesOne()
         {
             this.fixture.NewUser();
             GlobalData.MeterInfo = new DeviceData { MeterModel = "PC2000" };
@@ -94,7 +94,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job11_DoLogGivesTheLogRecordsWithSalinityAndPressureOn2000Series()
+        public void DoLogGivesTheLogRecordsWithSalinityAndPressureOn2000Series()
         {
             this.fixture.Use(this.fixture.Meter2000);
 

@@ -10,7 +10,7 @@ using Xunit;
 namespace App200.Tests
 {
     /// <summary>
-    /// Jobs 3 and 4: live measurement and its recording, then the live parsers of each family.
+    /// Live measurement and its recording, then the live parsers of each family.
     /// </summary>
     [Collection("Meter")]
     public class MeasurementTests
@@ -48,7 +48,7 @@ namespace App200.Tests
         [Theory]
         [InlineData(true, MeasurementMode.pH, 3, "PhMeasurementData", "Date/Time|pH|mV|Temperature", "2026/12/13 10:00:00|7.01|-0.6|25.0 C (ATC)", "Over Range")]
         [InlineData(false, MeasurementMode.Conductivity, 2, "CondMeasurementData", "Date/Time|Value|Unit|Temperature", "2026/12/13 , 10:00:00|1413|uS|25.0 C (ATC)", "0.00")]
-        public void Job3_LiveReadingRaisesOneTypedReadingPerLineAndStopSendsResetPrintInt(bool series2000, MeasurementMode mode, int count, string type, string columns, string firstRow, string lastValue)
+        public void LiveReadingRaisesOneTypedReadingPerLineAndStopSendsResetPrintInt(bool series2000, MeasurementMode mode, int count, string type, string columns, string firstRow, string lastValue)
         {
             this.fixture.Use(series2000 ? this.fixture.Meter2000 : this.fixture.Meter220);
             List<MeasurementData> readings;
@@ -73,7 +73,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job4_RecordingAppendsEachRawLineToTheSessionFileAndRegistersTheSessionOnce()
+        public void RecordingAppendsEachRawLineToTheSessionFileAndRegistersTheSessionOnce()
         {
             this.fixture.NewUser();
             this.fixture.Use(this.fixture.Meter2000);

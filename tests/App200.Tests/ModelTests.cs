@@ -5,13 +5,13 @@ using Xunit;
 namespace App200.Tests
 {
     /// <summary>
-    /// Jobs 14, 15 and 16: meter models, units and names, input checks and helpers.
+    /// Meter models, units and names, input checks and helpers.
     /// </summary>
     [Collection("Meter")]
     public class ModelTests
     {
         [Fact]
-        public void Job14_MeterModelsGiveEachFamilysModesAndSeries()
+        public void MeterModelsGiveEachFamilysModesAndSeries()
         {
             Assert.Equal(
                 new[] { MeasurementMode.pH, MeasurementMode.mV, MeasurementMode.ION, MeasurementMode.Conductivity, MeasurementMode.TDS, MeasurementMode.Salinity, MeasurementMode.Resistivity },
@@ -55,7 +55,7 @@ namespace App200.Tests
         [InlineData(77f, Unit.F, Unit.C, 25f)]
         [InlineData(7f, Unit.mS, Unit.ppm, 7f)]
         [InlineData(7f, Unit.pH, Unit.pH, 7f)]
-        public void Job15_UnitConverterConvertsTheListedPairsAndLeavesOthers(float value, Unit from, Unit to, float expected)
+        public void UnitConverterConvertsTheListedPairsAndLeavesOthers(float value, Unit from, Unit to, float expected)
         {
             Assert.Equal(expected, UnitConverter.Convert(value, from, to), 4);
         }
@@ -76,7 +76,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job16_InputChecksAndHelpers()
+        public void InputChecksAndHelpers()
         {
             Assert.True(Utility.IsValidUserName("Alice01"));
             Assert.False(Utility.IsValidUserName("Al1"));

@@ -8,7 +8,7 @@ using Xunit;
 namespace App200.Tests
 {
     /// <summary>
-    /// Jobs 7 and 12: session numbering and user accounts, then the user limit.
+    /// Session numbering and user accounts, then the user limit.
     /// </summary>
     [Collection("Meter")]
     public class UserTests
@@ -22,7 +22,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job7_NextSessionOfTheDayFollowsTodaysSessionsOnly()
+        public void NextSessionOfTheDayFollowsTodaysSessionsOnly()
         {
             this.fixture.NewUser();
             using (var users = new UserManager())
@@ -40,7 +40,7 @@ namespace App200.Tests
         }
 
         [Fact]
-        public void Job12_UserAccountsLogInChangeResetAndDelete()
+        public void UserAccountsLogInChangeResetAndDelete()
         {
             using (var users = new UserManager())
             {
